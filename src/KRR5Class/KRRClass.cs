@@ -641,7 +641,6 @@ namespace KRR5Class
                 if (krrBackGraundWorker.CancellationPending == true)
                 {
                     e.Cancel = true;
-                    krrBackGraundWorker.DoWork -= new DoWorkEventHandler(krrBackGraundWorker_DoWork);
                     return;
                 }
                 // Cancellation is checked both before and after the 25 ms pause, so a stop request
@@ -651,7 +650,6 @@ namespace KRR5Class
                 if (krrBackGraundWorker.CancellationPending == true)
                 {
                     e.Cancel = true;
-                    krrBackGraundWorker.DoWork -= new DoWorkEventHandler(krrBackGraundWorker_DoWork);
                     return;
                 }
 

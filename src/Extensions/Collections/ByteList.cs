@@ -393,6 +393,7 @@ namespace Extensions.Collections
 			Extensions.Collections.QuickSort<byte> sort = 
 				new Extensions.Collections.QuickSort<byte>(b);
 
+			sort.Sort();
 			if (t == SortType.Ascending)
 				return sort.Output;
 

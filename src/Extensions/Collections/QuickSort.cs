@@ -56,5 +56,27 @@ namespace Extensions.Collections
             if (pivot > beg) Sorting(beg, pivot - 1);
             if (pivot < end) Sorting(pivot + 1, end);
         }
+        /// <summary>
+        /// input[beg..end]を中央の値で分割し、その値の最終位置を返す
+        /// </summary>
+        private int getPivotPoint(int beg, int end)
+        {
+            // 空の範囲（要素数0の配列）は分割しない
+            if (end < beg) return beg;
+            swap((beg + end) / 2, end);
+            int store = beg;
+            for (int i = beg; i < end; i++)
+            {
+                if (this.input[i].CompareTo(this.input[end]) < 0) swap(i, store++);
+            }
+            swap(store, end);
+            return store;
+        }
+        private void swap(int a, int b)
+        {
+            T tmp = this.input[a];
+            this.input[a] = this.input[b];
+            this.input[b] = tmp;
+        }
     }
 }
