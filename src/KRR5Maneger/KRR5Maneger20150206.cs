@@ -406,7 +406,7 @@ namespace KRR5Maneger
 				{
 					case 1250000:
 						bandrateLabel.Text = "1.25Mbps";
-						statusLabel.Text = "Write  Bandrate 1.25Mbps ";
+						statusLabel.Text = "Write Bandrate 1.25Mbps ";
 						//動いていたらもう一度start
 						if (flag)
 						{
