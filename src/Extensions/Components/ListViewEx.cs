@@ -74,6 +74,7 @@ namespace Extensions.Components
 			if (e.KeyCode == Keys.F2 && this.FocusedItem != null) 
 			{
 				if(this.LabelEdit == false)return;
+				editText = this.FocusedItem.Text;
 				this.FocusedItem.BeginEdit();
 			}
 			else
