@@ -87,8 +87,10 @@ def main():
 
     master, slave = pty.openpty()
     tty.setraw(slave)
-    if os.path.lexists(args.port):
+    if os.path.islink(args.port):
         os.remove(args.port)
+    elif os.path.exists(args.port):
+        sys.exit("%s exists and is not a link: choose another --port" % args.port)
     os.symlink(os.ttyname(slave), args.port)
     if args.registry:
         register(args.registry, args.port)
