@@ -1,4 +1,4 @@
-# Stand-in environment, not project code: sourced by start.sh and test.sh. Builds the
+# Stand-in environment, not project code: sourced by start.sh and run-tests.sh. Builds the
 # LD_PRELOAD library if needed and points Mono's registry at a folder of its own.
 STUBS="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
 mkdir -p "$STUBS/bin"

@@ -49,6 +49,12 @@ namespace Tests
 				Assert.True(UI.Pump(() => Status.StartsWith("ReceiveData:")));
 			}
 
+			/// <summary>Runs the message loop until reading ends with the port closed; returns the boxes shown.</summary>
+			public string UntilPortClosed()
+			{
+				return UI.CloseModal(() => UI.Pump(() => !Port.IsOpen), Form);
+			}
+
 			public void Dispose()
 			{
 				Port.Close();
@@ -166,8 +172,7 @@ namespace Tests
 				Assert.StartsWith("ReceiveData:BF 7F 00 07 3F 7F 00 07 00 01 02 00", m.Status);
 
 				receiver.Signal("STOP");
-				string boxes = UI.CloseModal(() => UI.Pump(() => !m.Port.IsOpen), m.Form);
-				Assert.Equal("ERRER;", boxes);
+				Assert.Equal("ERRER;", m.UntilPortClosed());
 				Assert.Equal("KRR no receive", m.Status);
 				Assert.Equal(0, m.Picture.getButtonData());
 				Assert.All(m.Meters, a => Assert.Equal(0, a.dataValue));
@@ -182,8 +187,7 @@ namespace Tests
 			{
 				m.ChooseReceiver();
 				receiver.State("id=30\n");
-				string boxes = UI.CloseModal(() => UI.Pump(() => !m.Port.IsOpen), m.Form);
-				Assert.Equal("ERRER;", boxes);
+				Assert.Equal("ERRER;", m.UntilPortClosed());
 				Assert.Equal("KRR receive false", m.Status);
 			}
 		}

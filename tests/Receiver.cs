@@ -36,8 +36,7 @@ namespace Tests
 
 		public void State(string state)
 		{
-			File.WriteAllText(StateFile + ".new", state);
-			File.Copy(StateFile + ".new", StateFile, true);
+			File.WriteAllText(StateFile, state);
 		}
 
 		/// <summary>STOP switches the receiver off with its port open, CONT back on.</summary>
@@ -52,7 +51,6 @@ namespace Tests
 			Signal("TERM");
 			process.WaitForExit();
 			File.Delete(StateFile);
-			File.Delete(StateFile + ".new");
 		}
 	}
 
