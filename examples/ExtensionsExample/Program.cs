@@ -65,6 +65,7 @@ namespace ExtensionsExample
 			if (args.Length > 0)
 				picture.ImageFile = args[0];
 			picture.MouseWheel += (s, e) => report.Text = "PictureBoxEx: wheel " + e.Delta;
+			picture.MouseEnter += (s, e) => picture.Focus();
 
 			Button keyButton = new Button { Text = "Ctrl+K", AutoSize = true };
 			keyButton.Click += (s, e) => report.Text = "ShortcutKeyProvider: Ctrl+K clicked the button";
