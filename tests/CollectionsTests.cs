@@ -29,6 +29,7 @@ namespace Tests
 		[Theory]
 		[InlineData("34 12", 0x1234, 0)]
 		[InlineData("34", 0, 0)]
+		[InlineData("FF FF", -1, 0)]
 		[InlineData("00 00 00 80", 0, int.MinValue)]
 		public void ByteListIntegersAreLittleEndian(string text, int int16, int int32)
 		{
@@ -159,6 +160,7 @@ namespace Tests
 			string dump = DumpObjects.Dump(new Version(1, 2));
 			Assert.Contains("CompareTo" + Environment.NewLine, dump);
 			Assert.Contains("Major=1" + Environment.NewLine, dump);
+			Assert.Contains("Length=2" + Environment.NewLine, DumpObjects.Dump("ab"));
 		}
 	}
 }

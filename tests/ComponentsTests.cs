@@ -143,6 +143,14 @@ namespace Tests
 				sorter.Column = 2;
 				view.Sort();
 				Assert.Equal("bac", order());
+				// A column past the column modes is compared as text, whatever the column before it was.
+				sorter.Order = SortOrder.Ascending;
+				sorter.Column = 1;
+				sorter.ColumnModes = new[] { ListViewItemComparer.ComparerMode.String, ListViewItemComparer.ComparerMode.Integer };
+				view.Sort();
+				sorter.Column = 2;
+				view.Sort();
+				Assert.Equal("cab", order());
 				sorter.Order = SortOrder.None;
 				Assert.Equal(0, sorter.Compare(view.Items[0], view.Items[1]));
 
@@ -158,7 +166,7 @@ namespace Tests
 				UI.Raise(view, "OnKeyUp", new KeyEventArgs(Keys.F2));
 				item.Text = "";
 				UI.Raise(view, "OnLostFocus", EventArgs.Empty);
-				Assert.Equal("b", item.Text);
+				Assert.Equal("c", item.Text);
 			}
 		}
 
@@ -173,13 +181,14 @@ namespace Tests
 				using (Form form = new Form())
 				{
 					PictureBoxEx box = Show(form, new PictureBoxEx());
-					box.ImageFile = file;
 					Func<Rectangle> rect = () => UI.Get<Rectangle>(box, "imageRect");
 					Action<int, int> wheel = (delta, times) =>
 					{
 						for (int i = 0; i < times; i++)
 							UI.Raise(box, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 0, 0, delta));
 					};
+					wheel(120, 1);
+					box.ImageFile = file;
 					Assert.Equal(new Rectangle(0, 0, 40, 20), rect());
 					wheel(120, 2);
 					Assert.Equal(new Size(44, 22), rect().Size);
@@ -265,6 +274,7 @@ namespace Tests
 			TMessageEventArgs e = new TMessageEventArgs(TMessageEventArgs.MessageTypes.Information, "first", "second");
 			Assert.Equal("first", e.Information);
 			Assert.Equal(string.Empty, new TMessageEventArgs(TMessageEventArgs.MessageTypes.Error).Information);
+			Assert.Equal(string.Empty, new TMessageEventArgs().Information);
 			e.Information = "only";
 			Assert.Equal(new[] { "only" }, e.Message);
 		}

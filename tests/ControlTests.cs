@@ -19,6 +19,7 @@ namespace Tests
 			{
 				var names = new ManagedDevices.ManagedDevices().GetComportDeviceNames();
 				Assert.Equal(Receiver.Port, names["KRR-5FH receiver (" + Receiver.Port + ")"]);
+				Assert.Empty(new ManagedDevices.ManagedDevices { RegStartKey = "SYSTEM\\None" }.GetComportDeviceNames());
 			}
 		}
 
@@ -135,7 +136,6 @@ namespace Tests
 				Click(picture, Power);
 				Assert.True(picture.powerButtonFlag);
 
-				picture.mouseEnable = MouseEnableFlag.NONE;
 				picture.mouseEnable = MouseEnableFlag.PowerOnly;
 				last = null;
 				Click(picture, Up);
@@ -143,6 +143,10 @@ namespace Tests
 				Assert.Equal(0x0001, picture.getButtonData());
 				Click(picture, Power);
 				Assert.Equal(ButtonData.PowerButton, last);
+				Assert.False(picture.powerButtonFlag);
+
+				picture.mouseEnable = MouseEnableFlag.NONE;
+				Click(picture, Power);
 				Assert.False(picture.powerButtonFlag);
 			}
 		}

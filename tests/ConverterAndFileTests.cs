@@ -29,7 +29,7 @@ namespace Tests
 			Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, ByteConverter.Int32ToByteArray(-1));
 			Assert.Equal(new byte[] { 0x70, 0x11 }, ByteConverter.Int16ToByteArray(70000));
 			Assert.Equal(new byte[] { 8, 7, 6, 5, 4, 3, 2, 1 }, ByteConverter.Int64ToByteArray(0x0102030405060708));
-			Assert.Equal(65535, ByteConverter.ByteArrayToInt16(0xFF, 0xFF, 0x01));
+			Assert.Equal(-1, ByteConverter.ByteArrayToInt16(0xFF, 0xFF, 0x01));
 			Assert.Equal(-1, ByteConverter.ByteArrayToInt(0xFF, 0xFF, 0xFF, 0xFF));
 			Assert.Equal(0x0201, ByteConverter.ByteArrayToInt32(1, 2));
 			Assert.Throws<IndexOutOfRangeException>(() => ByteConverter.ByteArrayToInt32(1, 2, 3, 4, 5));
@@ -80,6 +80,11 @@ namespace Tests
 				Assert.Equal(new[] { Path.Combine(dest, "sub", "c.log") }, FileEx.GetFileList(dest, "*.log"));
 				Assert.Equal(8, FileEx.GetFileList(root).Length);
 				Assert.Equal("sub", FileEx.GetLastFileName(Path.Combine(dest, "sub") + "/"));
+
+				// A target that another holder has locked stops the copy with its error.
+				File.SetLastWriteTime(Path.Combine(src, "new.txt"), DateTime.Now.AddHours(2));
+				using (File.Open(Path.Combine(dest, "new.txt"), FileMode.Open, FileAccess.Read, FileShare.None))
+					Assert.Throws<IOException>(() => FileEx.CopyDirectory(src, dest));
 			}
 			finally { Directory.Delete(root, true); }
 		}

@@ -88,6 +88,10 @@ namespace Tests
 				Assert.True(m.Get<RadioButton>("br115kRadioButton").Checked);
 				Assert.True(m.Port.IsOpen && m.Reading);
 
+				// Choosing it again while reading finds the rate again and reads on.
+				m.ChooseReceiver();
+				Assert.True(m.Port.IsOpen && m.Reading);
+
 				m.Choose("Disconect");
 				Assert.False(m.Port.IsOpen);
 			}

@@ -104,9 +104,10 @@ namespace ComComboBox
         /// </summary>
         private void setDropDownClosedErrer()
         {
-            // Resets to "Disconect"; comComPort must not be null here, or Close throws.
+            // Resets to "Disconect"; without a port there is nothing to close.
             this.SelectedIndex = 0;
-            comComPort.Close();
+            if (comComPort != null)
+                comComPort.Close();
         }//End of setDropDownClosedErrer
         /// <summary>
         /// 供用户直接复位使用

@@ -96,7 +96,8 @@ namespace KRR5Maneger
 				comClose();
 				MessageBox.Show(this, "KRR not found!!", "ERRER", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
-			else
+			// A reader that was running has already been restarted by brReadFunc.
+			else if (krr.krrBackGraundWorker == null || !krr.krrBackGraundWorker.IsBusy)
 			{
 				krrBackGraundWorker_Start();
 			}

@@ -102,7 +102,7 @@ namespace ManagedDevices
             try
             {
                 // OpenSubKey returns null for a missing key rather than throwing, so the catch
-                // covers only access errors.
+                // covers only access errors and a missing key is skipped below.
                 currentKey = currentKey.OpenSubKey(startKey);
             }
             catch
@@ -110,7 +110,11 @@ namespace ManagedDevices
                 return;
             }
 
+            if (currentKey == null)
+                return;
+
             List<string> subKeyNames = new List<string>(currentKey.GetSubKeyNames());
+            currentKey.Close();
 
             // A key holding "Device Parameters" is treated as a device node, and its children are
             // not searched.

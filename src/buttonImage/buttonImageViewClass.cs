@@ -450,12 +450,14 @@ namespace buttonImage
         private void drawLamp(Graphics g)
         {
             // The lamp is the LED resource image drawn at the origin. powerLampColor,
-            // powerLampSize and powerLampPoint are not read here.
+            // powerLampSize and powerLampPoint are not read here. Each GetObject gives a new
+            // image, released once drawn.
             if (powerLampFlag)
             {
                 ResourceManager rm = Properties.Resources.ResourceManager;
                 Image powerLampImage = (Image)rm.GetObject("_400x300_KRC5_LED");
                 g.DrawImage(powerLampImage, 0, 0 , powerLampImage.Width, powerLampImage.Height);
+                powerLampImage.Dispose();
             }
         }
 
@@ -484,8 +486,8 @@ namespace buttonImage
             }
             set
             {
-                // Every non-NONE assignment adds the handlers again, so setting a non-NONE value
-                // twice makes each event run twice. Setting NONE removes one copy each time.
+                // A non-NONE assignment removes the handlers before adding them, so each event
+                // runs once however often it is set. Setting NONE removes them.
                 _mouseEnable = value;
                 if (value == MouseEnableFlag.NONE)
                 {
@@ -494,6 +496,8 @@ namespace buttonImage
                 }
                 else
                 {
+                    this.MouseMove -= new MouseEventHandler(this.buttonImageViewClass_MouseMove);
+                    this.MouseClick -= new MouseEventHandler(this.buttonImageViewClass_MouseClick);
                     this.MouseMove += new MouseEventHandler(this.buttonImageViewClass_MouseMove);
                     this.MouseClick += new MouseEventHandler(this.buttonImageViewClass_MouseClick);
                 }
@@ -707,7 +711,7 @@ namespace buttonImage
         private void buttonImageViewClass_Paint(object sender, PaintEventArgs e)
         {
             Size imageSize = this.Size;
-            // This bitmap is allocated on every paint and never used.
+            // This bitmap is allocated on every paint and never used; it is released at the end.
             Bitmap aaaBitmap = new Bitmap(imageSize.Width, this.Height);
 
             Graphics g = e.Graphics;
@@ -730,6 +734,7 @@ namespace buttonImage
 
             //電源ランプを描く
             drawLamp(g);
+            aaaBitmap.Dispose();
         }
 
         /// <summary>

@@ -298,13 +298,13 @@ namespace Extensions.Collections
 		}
 
 		/// <summary>
-		/// The bytes are read little-endian. For example, 34 12 gives 0x1234. With fewer than 2
-		/// bytes the result is 0.
+		/// The bytes are read little-endian as a signed value. For example, 34 12 gives 0x1234 and
+		/// FF FF gives -1. With fewer than 2 bytes the result is 0.
 		/// </summary>
 		public int ToInt16()
 		{
 			int val = 0;
-			if (this.Count >= 2) val = (this[1] << 8) + this[0];
+			if (this.Count >= 2) val = (short)((this[1] << 8) + this[0]);
 			return val;
 		}
 

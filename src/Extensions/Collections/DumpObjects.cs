@@ -45,8 +45,9 @@ namespace Extensions.Collections
 			PropertyInfo[]	pinfo	= type.GetProperties( );
 			foreach( PropertyInfo p in pinfo )
 			{
-				// Calls each public property getter; an indexed property or a throwing getter
-				// makes the whole dump throw.
+				// Calls each public property getter; an indexed property has no single value and is
+				// skipped, and a throwing getter makes the whole dump throw.
+				if( p.GetIndexParameters().Length > 0 ) continue;
 				sb.AppendLine( p.Name + "=" + p.GetValue( o, null ) );
 			}
 			return sb.ToString();

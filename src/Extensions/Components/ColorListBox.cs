@@ -120,9 +120,9 @@ namespace Extensions.Components
             if (base.Items.Count == 0) return;
 
             if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
-                e.Graphics.FillRectangle(new SolidBrush(SystemColors.MenuHighlight), e.Bounds);
+                e.Graphics.FillRectangle(SystemBrushes.MenuHighlight, e.Bounds);
             else
-                e.Graphics.FillRectangle(new SolidBrush(SystemColors.Window), e.Bounds);
+                e.Graphics.FillRectangle(SystemBrushes.Window, e.Bounds);
 
             if ((e.State & DrawItemState.Focus) == DrawItemState.Focus)
                 e.DrawFocusRectangle();

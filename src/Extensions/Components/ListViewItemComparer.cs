@@ -120,10 +120,11 @@ namespace Extensions.Components
             ListViewItem listViewY = (ListViewItem)y;
 
             // 列別の順の定義があるとき適用させる
+            ComparerMode mode = this._mode;
             if (_colmode != null && _colmode.Length > _column)
-                this._mode = this._colmode[_column];
+                mode = this._colmode[_column];
 
-            switch (_mode)
+            switch (mode)
             {
                 case ComparerMode.String: // 文字列として比較
                     // Column must be below each row's SubItems count; the comparison uses the
@@ -135,7 +136,7 @@ namespace Extensions.Components
                     // every row in an Integer column must hold one.
                     int val1 = System.Int32.Parse(listViewX.SubItems[this._column].Text);
                     int val2 = System.Int32.Parse(listViewY.SubItems[this._column].Text);
-                    result = val1 - val2;
+                    result = val1.CompareTo(val2);
                     break;
                 case ComparerMode.DateTime: // 時刻として比較
                     // DateTime.Parse reads the text in the current culture and throws on text it

@@ -34,7 +34,10 @@ namespace Extensions.Components
 				{
 					try
 					{
+						Image		old	=	Image;
 						Image		=	Image.FromFile( value );
+						// The image loaded before is released with its file.
+						if( old != null ) old.Dispose();
 						// Zoom and position are reset for each new file.
 						imageRect	=	new Rectangle( 0, 0, Image.Width - 1, Image.Height - 1 );
 						ratio		=	1.0F;
@@ -178,6 +181,10 @@ namespace Extensions.Components
 		protected override void OnMouseWheel(System.Windows.Forms.MouseEventArgs e)
 		{
 			if( mode == Modes.Fix )
+			{
+				return;
+			}
+			if( Image == null )
 			{
 				return;
 			}

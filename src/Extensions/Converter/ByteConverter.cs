@@ -145,8 +145,8 @@ namespace Extensions.Converter
             u.Byte0 = work[0];
             u.Byte1 = work[1];
 
-            // The upper bytes stay zero, so the result is 0 to 65535: {0xFF,0xFF} gives 65535.
-            return (int)u.Value;
+            // The cast to short extends the sign, so the result is -32768 to 32767: {0xFF,0xFF} gives -1.
+            return (short)u.Value;
 
         }
         /// <summary>

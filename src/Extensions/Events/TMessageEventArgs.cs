@@ -45,8 +45,8 @@ namespace Extensions.Events
         {
             get
             {
-                // Only the first entry is returned; an empty array gives string.Empty.
-                if (message.Length>0) return message[0];
+                // Only the first entry is returned; a null or empty array gives string.Empty.
+                if (message != null && message.Length>0) return message[0];
                 else return string.Empty;
             }
             // Setting Information replaces the whole list with a one-entry array, so any further

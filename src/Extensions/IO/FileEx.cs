@@ -13,8 +13,8 @@ namespace Extensions.IO
 
 		/// <summary>
 		/// Attributes are copied only when the target directory is newly created. An existing
-		/// target file is overwritten only when the source is newer. Any error stops the copy
-		/// silently, and part of the tree may already be copied.
+		/// target file is overwritten only when the source is newer. Any error stops the copy and
+		/// is thrown to the caller, and part of the tree may already be copied.
 		/// </summary>
 		public static void CopyDirectory(string srcDir, string destDir)
 		{
@@ -54,7 +54,7 @@ namespace Extensions.IO
 				}
 			}
 			catch {
-				return;
+				throw;
 			}
 		}
 

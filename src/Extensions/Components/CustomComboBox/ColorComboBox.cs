@@ -235,11 +235,11 @@ namespace Extensions.Components.CustomComboBox
 
 			if( (e.State & DrawItemState.Selected) == DrawItemState.Selected )
 			{
-				g.FillRectangle( new SolidBrush( SystemColors.MenuHighlight ), e.Bounds );
+				g.FillRectangle( SystemBrushes.MenuHighlight, e.Bounds );
 			}
 			else
 			{
-				g.FillRectangle( new SolidBrush( SystemColors.Window ), e.Bounds );
+				g.FillRectangle( SystemBrushes.Window, e.Bounds );
 			}
 
 			if( (e.State & DrawItemState.Focus) == DrawItemState.Focus)

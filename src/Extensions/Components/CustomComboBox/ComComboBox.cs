@@ -196,9 +196,17 @@ namespace Extensions.Components.CustomComboBox
 				// unparsable entry reverts the text.
 				if( this.PortNo > 0 )
 				{
-					// The item text itself is used as the port name.
+					// The item text itself is used as the port name; a port that cannot be opened
+					// reverts the text.
 					comPort.PortName	= (string)Items[this.SelectedIndex];
-					comPort.Open();
+					try
+					{
+						comPort.Open();
+					}
+					catch
+					{
+						this.Text	= prevSelectedText;
+					}
 				}
 				else
 				{

@@ -77,7 +77,7 @@ namespace Extensions.Components.CustomComboBox
 				imageList = value;
 				// AutoHeight only applies when the new list already has images; ItemHeight then
 				// matches the image height.
-				if( imageList.Images.Count > 0 )
+				if( imageList != null && imageList.Images.Count > 0 )
 				{
 					if( autoHeight )
 					{
@@ -95,7 +95,7 @@ namespace Extensions.Components.CustomComboBox
 		{
 			// Adds a placeholder "image N" label for each image that has no item yet; existing
 			// items are kept.
-			for( int i = Items.Count; i < ImageList.Images.Count; i++ )
+			for( int i = Items.Count; ImageList != null && i < ImageList.Images.Count; i++ )
 			{
 				Items.Add( "image " + Convert.ToString( i + 1 ) );
 			}
@@ -106,8 +106,8 @@ namespace Extensions.Components.CustomComboBox
 		#region	--- overridden item draw method ---
 		protected override void OnDrawItem( DrawItemEventArgs e )
 		{
-			// Nothing is drawn until the image list has images.
-			if( imageList.Images.Count < 1 )
+			// Nothing is drawn until an image list with images is set.
+			if( imageList == null || imageList.Images.Count < 1 )
 			{
 				return;
 			}
@@ -118,11 +118,11 @@ namespace Extensions.Components.CustomComboBox
 
 			if( (e.State & DrawItemState.Selected) == DrawItemState.Selected )
 			{
-				e.Graphics.FillRectangle( new SolidBrush( SystemColors.MenuHighlight ), e.Bounds );
+				e.Graphics.FillRectangle( SystemBrushes.MenuHighlight, e.Bounds );
 			}
 			else
 			{
-				e.Graphics.FillRectangle( new SolidBrush( SystemColors.Window ), e.Bounds );
+				e.Graphics.FillRectangle( SystemBrushes.Window, e.Bounds );
 			}
 
 			if( (e.State & DrawItemState.Focus) == DrawItemState.Focus )
