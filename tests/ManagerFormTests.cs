@@ -88,7 +88,12 @@ namespace Tests
 				Assert.True(m.Get<RadioButton>("br115kRadioButton").Checked);
 				Assert.True(m.Port.IsOpen && m.Reading);
 
-				// Choosing it again while reading finds the rate again and reads on.
+				// Choosing it again while reading finds the rate again and reads on. The choice comes
+				// right after a reading, while the reader pauses, so closing the port for the list
+				// does not cut an exchange short.
+				bool read = false;
+				m.Get<KRR5Class.KRRClass>("krr").krrBackGraundWorker.ProgressChanged += (s, e) => read = true;
+				Assert.True(UI.Pump(() => { Application.DoEvents(); return read; }));
 				m.ChooseReceiver();
 				Assert.True(m.Port.IsOpen && m.Reading);
 
