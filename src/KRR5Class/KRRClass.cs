@@ -100,7 +100,7 @@ namespace KRR5Class
         private const byte rcomWriteParameter = 0b0100_0000;
         private const byte subComDatamap = 0b0111_1111;
         private const byte subComRomData = 0x00;
-        private const byte receiveDataCount = (byte)7;
+        private const byte receiveDataCount = 7;
         private const byte receiveDataSAddr = 0;
 
         private byte[] id31 = new byte[] { 1, 15 };
@@ -158,11 +158,11 @@ namespace KRR5Class
         /// <summary>
         /// All buttom data of controller
         /// </summary>
-        private ushort n;
+        private ushort _buttonAllData;
         public ushort buttonAllData
         {
-            get { return n; }
-            set { n = value; }
+            get { return _buttonAllData; }
+            set { _buttonAllData = value; }
         }
         /// <summary>
         /// Tests that every bit in mask is set, not just any one of them.
@@ -364,17 +364,17 @@ namespace KRR5Class
             // Sends 4 bytes (0xBF 0x7F 0x00 0x07) and reads 22. The 4 sent bytes come back first
             // at indexes 0..3, so the receiver's answer starts at index 4 and the data starts at
             // index 8.
-            int txsize = 22, rxsize = 4;
-            byte[] workBuff = new byte[rxsize], rxBuff = new byte[txsize];
+            int rxsize = 22, txsize = 4;
+            byte[] workBuff = new byte[txsize], rxBuff = new byte[rxsize];
 
             int offset;
 
             // 0xA0 + 31 = 0xBF, the read command for ID 31. The reply carries 0x20 + 31 = 0x3F in
             // its place.
             workBuff[0] = comReceiveParameter + cmdID;
-            workBuff[1] = 0x7f;
-            workBuff[2] = 0x00;
-            workBuff[3] = 0x07;
+            workBuff[1] = subComDatamap;
+            workBuff[2] = receiveDataSAddr;
+            workBuff[3] = receiveDataCount;
 
             controllerSendCom = workBuff;
 
@@ -397,7 +397,7 @@ namespace KRR5Class
             }
 
             /*-- Start Receive Command ID CHECK--*/
-            if (rxBuff[(rxsize - 1 + 1)] != (cmdID + rcomReceiveParameter))
+            if (rxBuff[txsize] != (cmdID + rcomReceiveParameter))
             {
                 return SynchronizeErrer.IDFalse;
             }
@@ -464,7 +464,7 @@ namespace KRR5Class
         {
             SynchronizeErrer re = SynchronizeErrer.TRUE;
 
-            byte[] tx = new byte[2] { comReceiveParameter + cmdID, 0x00 };
+            byte[] tx = new byte[2] { comReceiveParameter + cmdID, subComRomData };
             // 2 + 2 + 2 + 2 = 8 bytes: the 2 echoed command bytes, the command byte (0x3F) and
             // status, the 2 baud bytes, and the 2 ID bytes. setBRCmd(0) is used here only for its
             // length of 2.
@@ -531,7 +531,7 @@ namespace KRR5Class
 
             // 0xC0 + 31 = 0xDF, the write command for ID 31.
             tx[0] = comWriteParameter + cmdID;
-            tx[1] = 0x00;
+            tx[1] = subComRomData;
             tx[2] = wstatus[0];
             tx[3] = wstatus[1];
             tx[4] = id31[0];
@@ -541,7 +541,7 @@ namespace KRR5Class
 
             if (re == SynchronizeErrer.TRUE)
             {
-                bool chk_cmdid = ((((cmdID + rcomWriteParameter)) == rxData[6]));
+                bool chk_cmdid = ((cmdID + rcomWriteParameter) == rxData[6]);
                 bool chk_status = (0x00 == rxData[7]);
                 if (chk_cmdid && chk_status)
                 {
@@ -564,7 +564,6 @@ namespace KRR5Class
         /// <returns></returns>
         private int ics3_5Byte2int(byte[] dataArray, int offset)
         {
-            int re = 0;
             byte[] work = new byte[] { 0, 0, 0, 0 };
             // High Average msb order:
             byte bitmask = 0b1111;
@@ -572,9 +571,7 @@ namespace KRR5Class
                             + (dataArray[offset + 1] & bitmask));
             // Only the lowest of the four bytes is non-zero, so on a little-endian machine the
             // result equals that byte.
-            re = BitConverter.ToInt32(work, 0);
-
-            return re;
+            return BitConverter.ToInt32(work, 0);
         }
 
         /// <summary>
