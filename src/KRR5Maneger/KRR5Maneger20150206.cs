@@ -58,15 +58,15 @@ namespace KRR5Maneger
 		{
 			adMeter = new AnalogMeter.Analogmeter[4];
 
-			int Width = analogGroupBox.Width -5;
+			int meterWidth = analogGroupBox.Width -5;
 			// Splits the group box height, less 20 px for its caption, into four equal meter rows.
-			int Height = ( analogGroupBox.Height - 20 )/4;
+			int meterHeight = ( analogGroupBox.Height - 20 )/4;
 
 			for (int i = 0; i < 4; i++)
 			{
 				adMeter[i] = new AnalogMeter.Analogmeter();
-				adMeter[i].Location = new Point(5, 15+Height*i);
-				adMeter[i].Size = new System.Drawing.Size(Width, Height);
+				adMeter[i].Location = new Point(5, 15+meterHeight*i);
+				adMeter[i].Size = new System.Drawing.Size(meterWidth, meterHeight);
 				adMeter[i].minDataValue = 0;
 				adMeter[i].maxDataValue = 128;
 				adMeter[i].titleName = "PA"+ (i+1).ToString();
@@ -81,8 +81,7 @@ namespace KRR5Maneger
 				adMeter[i].subScaleCount = 16;
 
 				adMeter[i].telltaleColor = Color.FromArgb(90, 90, 150);
-				Font fon = adMeter[i].Font;
-				adMeter[i].titleFont = new Font(   fon , FontStyle.Bold );
+				adMeter[i].titleFont = new Font(adMeter[i].Font, FontStyle.Bold);
 			}
 
 			analogGroupBox.Controls.AddRange(adMeter);
@@ -112,8 +111,8 @@ namespace KRR5Maneger
 		{
 			if (buttonNum == buttonImage.buttonImageViewClass.ButtonData.PowerButton)
 			{
-				buttonImage.oneButtonImageClass tmp = (buttonImage.oneButtonImageClass)sender;
-				if (tmp.selectFlag)
+				buttonImage.oneButtonImageClass powerButton = (buttonImage.oneButtonImageClass)sender;
+				if (powerButton.selectFlag)
 				{
 					krrBackGraundWorker_Start();
 				}
@@ -323,8 +322,7 @@ namespace KRR5Maneger
 		{
 			//指定したバンドレートで再度読む
 			krr.initKrrPort(bandrate);
-			KRR5Class.KRRClass.SynchronizeErrer er = krr.ReadParameter(bandrate);
-			return er;
+			return krr.ReadParameter(bandrate);
 		}
 		private void setStausLabel(KRR5Class.KRRClass.SynchronizeErrer er)
 		{
