@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Reflection;
 using System.Resources;
 
 namespace buttonImage
@@ -15,10 +14,10 @@ namespace buttonImage
     {
 
         /// <summary>
-        /// Count of entries in buttonImages. getButtonData reads the first buttonNum - 3 of them,
+        /// Count of entries in buttonImages. getButtonData reads the first buttonCount - 3 of them,
         /// so the last three (SP1, SP2, power) are never part of the mask.
         /// </summary>
-        private const int buttonNum = 23;
+        private const int buttonCount = 23;
 
         /// <summary>
         /// The order must match the order in which initButtonImage adds buttons. Each value is used
@@ -133,7 +132,6 @@ namespace buttonImage
 
 
             // 画像をアセンブリから取得
-            Assembly myAssembly = Assembly.GetExecutingAssembly();
             ResourceManager rm = Properties.Resources.ResourceManager;
             // The base picture. Every overlay is drawn at 0,0 at full size, so the overlays must
             // have the same size and alignment as this image.
@@ -374,10 +372,10 @@ namespace buttonImage
 
         public void setButtonData(UInt16 bData)
         {
-            // 24-4 = 20 covers indices 0 to 19, the L, R and S buttons. A button is selected only
+            // buttonCount - 3 = 20 covers indices 0 to 19, the L, R and S buttons. A button is selected only
             // if every bit of its mask is in bData. For example 0x0009 selects L1, L4 and L5,
             // while 0x0001 selects only L1.
-            for (int i = 0; i < 24-4; i++ )
+            for (int i = 0; i < buttonCount - 3; i++ )
             {
                 oneButtonImageClass temp = this.buttonImages[i];
                 // The & result is promoted to int. That is fine here because both operands fit in
@@ -403,7 +401,7 @@ namespace buttonImage
             // 23 - 3 = 20 entries, the same range that setButtonData writes. ORing the masks of
             // selected buttons means a selected combined button also contributes the bits of its
             // parts.
-            for (int i = 0; i < buttonNum - 3; i++)
+            for (int i = 0; i < buttonCount - 3; i++)
             {
                 oneButtonImageClass temp = this.buttonImages[i];
                 if (temp.selectFlag)
@@ -710,10 +708,6 @@ namespace buttonImage
         //画像表示部
         private void buttonImageViewClass_Paint(object sender, PaintEventArgs e)
         {
-            Size imageSize = this.Size;
-            // This bitmap is allocated on every paint and never used; it is released at the end.
-            Bitmap aaaBitmap = new Bitmap(imageSize.Width, this.Height);
-
             Graphics g = e.Graphics;
 
             // Drawing follows list order, so later buttons paint over earlier ones. The hover
@@ -734,7 +728,6 @@ namespace buttonImage
 
             //電源ランプを描く
             drawLamp(g);
-            aaaBitmap.Dispose();
         }
 
         /// <summary>

@@ -185,7 +185,6 @@ namespace Extensions.Collections
 			int nBase = 0;    //抽出範囲
 			int nLen = 0;     //抽出長さ
 			int nBytes = this.Count; //終了座標
-			StringList sl = new StringList();
 
 			for (nBase = 0; nBase < nBytes; nBase += nLen)
 			{
