@@ -484,18 +484,13 @@ namespace buttonImage
             }
             set
             {
-                // A non-NONE assignment removes the handlers before adding them, so each event
-                // runs once however often it is set. Setting NONE removes them.
+                // Every assignment removes the handlers, and a non-NONE one adds them back, so each
+                // event runs once however often it is set.
                 _mouseEnable = value;
-                if (value == MouseEnableFlag.NONE)
+                this.MouseMove -= new MouseEventHandler(this.buttonImageViewClass_MouseMove);
+                this.MouseClick -= new MouseEventHandler(this.buttonImageViewClass_MouseClick);
+                if (value != MouseEnableFlag.NONE)
                 {
-                    this.MouseMove -= new MouseEventHandler(this.buttonImageViewClass_MouseMove);
-                    this.MouseClick -= new MouseEventHandler(this.buttonImageViewClass_MouseClick);
-                }
-                else
-                {
-                    this.MouseMove -= new MouseEventHandler(this.buttonImageViewClass_MouseMove);
-                    this.MouseClick -= new MouseEventHandler(this.buttonImageViewClass_MouseClick);
                     this.MouseMove += new MouseEventHandler(this.buttonImageViewClass_MouseMove);
                     this.MouseClick += new MouseEventHandler(this.buttonImageViewClass_MouseClick);
                 }
