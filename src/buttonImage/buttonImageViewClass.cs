@@ -372,9 +372,9 @@ namespace buttonImage
 
         public void setButtonData(UInt16 bData)
         {
-            // buttonCount - 3 = 20 covers indices 0 to 19, the L, R and S buttons. A button is selected only
-            // if every bit of its mask is in bData. For example 0x0009 selects L1, L4 and L5,
-            // while 0x0001 selects only L1.
+            // buttonCount - 3 = 20 covers indices 0 to 19, the L, R and S buttons. A button is
+            // selected only if every bit of its mask is in bData. For example 0x0009 selects L1,
+            // L4 and L5, while 0x0001 selects only L1.
             for (int i = 0; i < buttonCount - 3; i++ )
             {
                 oneButtonImageClass temp = this.buttonImages[i];
